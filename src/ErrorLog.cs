@@ -14,7 +14,7 @@ namespace Lansano.Library.Component.ErrorLog
     public class ErrorLog : IErrorLog, ISubject
     {
         /// <summary>
-        /// Static, so every instance appends under one shared lock.
+        /// Static, so every instance appends, reads and clears under one shared lock.
         /// </summary>
         private static object syncLock = new object();
         private int m_errors;
@@ -203,7 +203,7 @@ namespace Lansano.Library.Component.ErrorLog
                 return;
             }
             m_subjectState = state;
-            foreach (var itr in m_observers)
+            foreach (var itr in m_observers.ToArray())
             {
                 // Subject is set before Update so the observer can read State from this log.
                 itr.Subject = this;
@@ -267,9 +267,12 @@ namespace Lansano.Library.Component.ErrorLog
 
             ObservableCollection<LogEntry> alog = new ObservableCollection<LogEntry>();
 
-            foreach (LogEntry entry in m_log)
+            lock (syncLock)
             {
-                alog.Add(new LogEntry(index++, entry.Priority, entry.Description));
+                foreach (LogEntry entry in m_log)
+                {
+                    alog.Add(new LogEntry(index++, entry.Priority, entry.Description));
+                }
             }
             return alog;
         }
@@ -281,7 +284,10 @@ namespace Lansano.Library.Component.ErrorLog
         private List<LogEntry> GetLog()
         {
             List<LogEntry> log = new List<LogEntry>();
-            log.AddRange(m_log);
+            lock (syncLock)
+            {
+                log.AddRange(m_log);
+            }
             return log;
         }
 
@@ -293,11 +299,14 @@ namespace Lansano.Library.Component.ErrorLog
         {
             int index = 1;
             ObservableCollection<LogEntry> alog = new ObservableCollection<LogEntry>();
-            foreach (LogEntry entry in m_log)
+            lock (syncLock)
             {
-                if (entry.Priority == LogPriority.Message)
+                foreach (LogEntry entry in m_log)
                 {
-                    alog.Add(new LogEntry(index++, entry.Priority, entry.Description));
+                    if (entry.Priority == LogPriority.Message)
+                    {
+                        alog.Add(new LogEntry(index++, entry.Priority, entry.Description));
+                    }
                 }
             }
             return alog;
@@ -309,9 +318,12 @@ namespace Lansano.Library.Component.ErrorLog
         private List<LogEntry> GetMessages()
         {
             List<LogEntry> log = new List<LogEntry>();
-            foreach (LogEntry entry in m_log)
+            lock (syncLock)
             {
-                if (entry.Priority == LogPriority.Message) log.Add(entry);
+                foreach (LogEntry entry in m_log)
+                {
+                    if (entry.Priority == LogPriority.Message) log.Add(entry);
+                }
             }
             return log;
         }
@@ -320,11 +332,14 @@ namespace Lansano.Library.Component.ErrorLog
         {
             int index = 1;
             ObservableCollection<LogEntry> alog = new ObservableCollection<LogEntry>();
-            foreach (LogEntry entry in m_log)
+            lock (syncLock)
             {
-                if (entry.Priority == LogPriority.Warning)
+                foreach (LogEntry entry in m_log)
                 {
-                    alog.Add(new LogEntry(index++, entry.Priority, entry.Description));
+                    if (entry.Priority == LogPriority.Warning)
+                    {
+                        alog.Add(new LogEntry(index++, entry.Priority, entry.Description));
+                    }
                 }
             }
             return alog;
@@ -333,9 +348,12 @@ namespace Lansano.Library.Component.ErrorLog
         private List<LogEntry> GetWarnings()
         {
             List<LogEntry> log = new List<LogEntry>();
-            foreach (LogEntry entry in m_log)
+            lock (syncLock)
             {
-                if (entry.Priority == LogPriority.Warning) log.Add(entry);
+                foreach (LogEntry entry in m_log)
+                {
+                    if (entry.Priority == LogPriority.Warning) log.Add(entry);
+                }
             }
             return log;
         }
@@ -344,11 +362,14 @@ namespace Lansano.Library.Component.ErrorLog
         {
             int index = 1;
             ObservableCollection<LogEntry> alog = new ObservableCollection<LogEntry>();
-            foreach (LogEntry entry in m_log)
+            lock (syncLock)
             {
-                if (entry.Priority == LogPriority.Error)
+                foreach (LogEntry entry in m_log)
                 {
-                    alog.Add(new LogEntry(index++, entry.Priority, entry.Description));
+                    if (entry.Priority == LogPriority.Error)
+                    {
+                        alog.Add(new LogEntry(index++, entry.Priority, entry.Description));
+                    }
                 }
             }
             return alog;
@@ -357,9 +378,12 @@ namespace Lansano.Library.Component.ErrorLog
         private List<LogEntry> GetErrors()
         {
             List<LogEntry> log = new List<LogEntry>();
-            foreach (LogEntry entry in m_log)
+            lock (syncLock)
             {
-                if (entry.Priority == LogPriority.Error) log.Add(entry);
+                foreach (LogEntry entry in m_log)
+                {
+                    if (entry.Priority == LogPriority.Error) log.Add(entry);
+                }
             }
             return log;
         }
@@ -367,14 +391,23 @@ namespace Lansano.Library.Component.ErrorLog
         private LogEntry GetLastEntry()
         {
             // An empty log yields a new Invalid entry with Id 0 and empty text rather than null.
-            return (m_log.Count > 0) ? m_log[(m_log.Count - 1)] : new LogEntry(0, LogPriority.Invalid, "");
+            lock (syncLock)
+            {
+                return (m_log.Count > 0) ? m_log[(m_log.Count - 1)] : new LogEntry(0, LogPriority.Invalid, "");
+            }
         }
 
         private void Clear()
         {
-            // Resets the running number so the next entry gets Id 1.
-            m_count = 0;
-            m_log.Clear();
+            // Resets the running number and the per-kind counters, so the next entry gets Id 1.
+            lock (syncLock)
+            {
+                m_count = 0;
+                m_errors = 0;
+                m_warnings = 0;
+                m_messages = 0;
+                m_log.Clear();
+            }
         }
     }
 }

@@ -1,5 +1,6 @@
 using System.Collections.Generic;
 using System.Linq;
+using System.Threading.Tasks;
 using Lansano.Library.Component.ErrorLog;
 using Lansano.Library.Component.Utils;
 using Xunit;
@@ -107,8 +108,29 @@ namespace ErrorLogTests
 
             Assert.Equal(0, Log.Count);
             Assert.Empty(Log.GetLog());
+            Assert.Equal(0, Log.Messages);
+            Assert.Equal(0, Log.Errors);
             Log.Warning("w");
             Assert.Equal(1, Log.GetLastEntry().Id);
+            Assert.Equal(1, Log.Warnings);
+        }
+
+        [Fact]
+        public async Task GettersReadWhileAnotherThreadAppends()
+        {
+            var writer = Task.Run(() =>
+            {
+                for (int i = 0; i < 5000; i++)
+                {
+                    Log.Message("m", false);
+                }
+            });
+            while (!writer.IsCompleted)
+            {
+                Log.GetMessages();
+            }
+            await writer;
+            Assert.Equal(5000, Log.Messages);
         }
 
         [Fact]
