@@ -203,11 +203,11 @@ namespace Lansano.Library.Component.ErrorLog
                 return;
             }
             m_subjectState = state;
-            foreach (var itr in m_observers.ToArray())
+            foreach (var observer in m_observers.ToArray())
             {
                 // Subject is set before Update so the observer can read State from this log.
-                itr.Subject = this;
-                itr.Update();
+                observer.Subject = this;
+                observer.Update();
             }
         }
 
@@ -265,16 +265,16 @@ namespace Lansano.Library.Component.ErrorLog
         {
             int index = 1;
 
-            ObservableCollection<LogEntry> alog = new ObservableCollection<LogEntry>();
+            ObservableCollection<LogEntry> collection = new ObservableCollection<LogEntry>();
 
             lock (syncLock)
             {
                 foreach (LogEntry entry in m_log)
                 {
-                    alog.Add(new LogEntry(index++, entry.Priority, entry.Description));
+                    collection.Add(new LogEntry(index++, entry.Priority, entry.Description));
                 }
             }
-            return alog;
+            return collection;
         }
 
         /// <summary>
@@ -298,18 +298,18 @@ namespace Lansano.Library.Component.ErrorLog
         private ObservableCollection<LogEntry> GetMessageCollection()
         {
             int index = 1;
-            ObservableCollection<LogEntry> alog = new ObservableCollection<LogEntry>();
+            ObservableCollection<LogEntry> collection = new ObservableCollection<LogEntry>();
             lock (syncLock)
             {
                 foreach (LogEntry entry in m_log)
                 {
                     if (entry.Priority == LogPriority.Message)
                     {
-                        alog.Add(new LogEntry(index++, entry.Priority, entry.Description));
+                        collection.Add(new LogEntry(index++, entry.Priority, entry.Description));
                     }
                 }
             }
-            return alog;
+            return collection;
         }
 
         /// <summary>
@@ -331,18 +331,18 @@ namespace Lansano.Library.Component.ErrorLog
         private ObservableCollection<LogEntry> GetWarningCollection()
         {
             int index = 1;
-            ObservableCollection<LogEntry> alog = new ObservableCollection<LogEntry>();
+            ObservableCollection<LogEntry> collection = new ObservableCollection<LogEntry>();
             lock (syncLock)
             {
                 foreach (LogEntry entry in m_log)
                 {
                     if (entry.Priority == LogPriority.Warning)
                     {
-                        alog.Add(new LogEntry(index++, entry.Priority, entry.Description));
+                        collection.Add(new LogEntry(index++, entry.Priority, entry.Description));
                     }
                 }
             }
-            return alog;
+            return collection;
         }
 
         private List<LogEntry> GetWarnings()
@@ -361,18 +361,18 @@ namespace Lansano.Library.Component.ErrorLog
         private ObservableCollection<LogEntry> GetErrorCollection()
         {
             int index = 1;
-            ObservableCollection<LogEntry> alog = new ObservableCollection<LogEntry>();
+            ObservableCollection<LogEntry> collection = new ObservableCollection<LogEntry>();
             lock (syncLock)
             {
                 foreach (LogEntry entry in m_log)
                 {
                     if (entry.Priority == LogPriority.Error)
                     {
-                        alog.Add(new LogEntry(index++, entry.Priority, entry.Description));
+                        collection.Add(new LogEntry(index++, entry.Priority, entry.Description));
                     }
                 }
             }
-            return alog;
+            return collection;
         }
 
         private List<LogEntry> GetErrors()
